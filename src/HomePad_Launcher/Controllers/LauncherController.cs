@@ -232,10 +232,10 @@ namespace HomePad_Launcher.Controllers
         {
             // The x86 folder is tried first. The fallback is returned without checking that it
             // exists.
-            string path = @"C:\Program Files (x86)\FensaRen Digital\HomePad";
+            string path = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + @"\FensaRen Digital\HomePad";
             if (!System.IO.Directory.Exists(path))
             {
-                path = @"c:\program files\fensaren digital\HomePad";
+                path = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + @"\fensaren digital\HomePad";
             }
             return path + @"\FreshScan.exe";
         }

@@ -177,9 +177,9 @@ namespace HomePad_Launcher.Models
             Version localVersion = new Version(localManifest.Version);
             Version remoteVersion = new Version(remoteManifest.Version);
 
-            SemVersion localSemVersion = new SemVersion(localVersion);
-            SemVersion remoteSemVersion = new SemVersion(remoteVersion);
-            if (remoteSemVersion > localSemVersion)
+            SemVersion localSemVersion = SemVersion.FromVersion(localVersion);
+            SemVersion remoteSemVersion = SemVersion.FromVersion(remoteVersion);
+            if (remoteSemVersion.ComparePrecedenceTo(localSemVersion) > 0)
             {
                 this.isUpdateNeeded = true;
             }
@@ -202,10 +202,10 @@ namespace HomePad_Launcher.Models
 
         private string GetDestinationFilePath()
         {
-           var destFilePath = @"C:\Program Files (x86)\FensaRen Digital\HomePad\";
+           var destFilePath = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + @"\FensaRen Digital\HomePad\";
             if (!Directory.Exists(destFilePath))
             {
-                destFilePath = "c:\\program files\\fensaren digital\\HomePad\\";
+                destFilePath = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + "\\fensaren digital\\HomePad\\";
             }
             return destFilePath;
         }

@@ -129,7 +129,7 @@ namespace FreshScan_Launcher.Tests
         private static void ReadStatus()
         {
             var forms = Application.OpenForms;
-            var form = forms.Count > 0 ? forms[0] : null;
+            var form = forms.Count > 0 && forms[0].IsHandleCreated ? forms[0] : null;
             AppDomain.CurrentDomain.SetData("status", form == null ? null : form.Invoke(new Func<string>(() => form.Controls["statusLabel"].Text)));
         }
 

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace FreshScan_Launcher.Tests
@@ -35,7 +37,36 @@ namespace FreshScan_Launcher.Tests
             Assert.Equal(stamp, ftp.GetFileDate("large.bin").ToUniversalTime());
             Assert.Equal(content, File.ReadAllBytes(file.FullName));
             Assert.Equal(3000, bytesRaised);
-            Assert.Equal("a216503cb86d01a23e71e047d4ccf001", new Utilities().GetMD5HashFromFile(target));
+            // Held open for reading, as a running program is, the file can still be read.
+            using (File.OpenRead(target))
+            {
+                Assert.Equal("a216503cb86d01a23e71e047d4ccf001", new Utilities().GetMD5HashFromFile(target));
+            }
+        }
+
+        [Fact]
+        public void FailedDownloadKeepsTheExistingFile()
+        {
+            var target = Path.GetTempFileName();
+            File.WriteAllText(target, "kept");
+            FileInfo file = new FileInfo(target);
+            var thread = new Thread(() => file = new FTPHelper().DownloadFile("missing.bin", target));
+
+            thread.Start();
+            // The failure is shown in a message box, which is closed once it is open.
+            bool closed = false;
+            while (!thread.Join(100))
+            {
+                var forms = Application.OpenForms;
+                if (!closed && forms.Count > 0 && forms[0].IsHandleCreated)
+                {
+                    forms[0].Invoke(new Action(forms[0].Close));
+                    closed = true;
+                }
+            }
+
+            Assert.Null(file);
+            Assert.Equal("kept", File.ReadAllText(target));
         }
     }
 }

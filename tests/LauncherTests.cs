@@ -94,6 +94,18 @@ namespace FreshScan_Launcher.Tests
         }
 
         [Fact]
+        public void UpdateThatFailsToDownloadGivesTheButtonsBack()
+        {
+            var controller = Prepare(null, "missing.txt");
+
+            controller.Update();
+
+            Assert.StartsWith("Update failed", controller.Status);
+            Assert.True(controller.IsLaunchButtonEnabled);
+            Assert.True(controller.IsForceUpdateButtonEnabled);
+        }
+
+        [Fact]
         public void UpdateWritesNoFileOutsideTheInstallFolder()
         {
             var controller = Prepare(null, @"..\x.txt", "a.txt");

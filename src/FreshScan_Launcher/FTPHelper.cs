@@ -87,11 +87,14 @@ namespace FreshScan_Launcher
                     result.Append("\n");
                     line = sr.ReadLine();
                 }
-                result.Remove(result.ToString().LastIndexOf('\n'), 1);
+                if (result.Length > 0)
+                {
+                    result.Remove(result.ToString().LastIndexOf('\n'), 1);
+                }
                 sr.Close();
                 resp.Close();
 
-                return result.ToString().Split('\n');
+                return result.Length == 0 ? new string[0] : result.ToString().Split('\n');
             }
             catch (Exception ex)
             {
@@ -110,9 +113,6 @@ namespace FreshScan_Launcher
 
             try
             {
-                //Delete file if it currently exists.
-                File.Delete(targetFileName);
-
                 //create request
                 FtpWebRequest request = WebRequest.Create(uri) as FtpWebRequest;
                 request.Credentials = new NetworkCredential();
@@ -153,6 +153,9 @@ namespace FreshScan_Launcher
                 responseStream.Close();
                 ms.Close();
                 response.Close();
+
+                //Delete file if it currently exists, now that the download is complete.
+                File.Delete(targetFileName);
 
                 // write the bytes to the specified file
                 BinaryWriter writer = new BinaryWriter(new FileStream(targetFileName, FileMode.Create, FileAccess.ReadWrite));

@@ -177,12 +177,20 @@ namespace HomePad_Launcher.Controllers
             // progress callbacks raised on this same thread can still take it.
             lock (lockObject)
             {
-                model.PerformUpdate();
+                try
+                {
+                    model.PerformUpdate();
+                    this.status = "Update Complete! An automatic data sync will be performed when HomePad is launched.";
+                }
+                catch (Exception ex)
+                {
+                    // A failed download gives the buttons back, so the installed program can still be launched.
+                    this.status = "Update failed: " + ex.Message;
+                }
                 this.isForceUpdateButtonEnabled = true;
                 this.isLaunchButtonEnabled = true;
                 // The bar stays visible after completion, still showing the last percentage.
                 this.isProgressBarVisible = true;
-                this.status = "Update Complete! An automatic data sync will be performed when HomePad is launched.";
             }
             OnStatusChanged(EventArgs.Empty);
         }

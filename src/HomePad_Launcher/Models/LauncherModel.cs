@@ -103,7 +103,7 @@ namespace HomePad_Launcher.Models
             {
                 var remoteFileName = remoteFileList[i];
                 var remoteUrl = REMOTE_MANIFEST_LOC + remoteFileName;
-                var destinationFolder = GetDestinationFilePath();
+                var destinationFolder = GetDestinationFolderPath();
                 var localDestinationPath = destinationFolder + remoteFileName;
 
                 CurrentFile = remoteFileName;
@@ -132,7 +132,7 @@ namespace HomePad_Launcher.Models
 
         private static string GetLocalManifestPath()
         {
-            return GetAppDataPath() + @"\Fensaren Digital\HomePad\manifest.json";
+            return GetAppDataPath() + LOCAL_MANIFEST_LOC + MANIFEST_NAME;
         }
 
         private static string GetAppDataPath()
@@ -159,23 +159,20 @@ namespace HomePad_Launcher.Models
         private static string GetManifestTempPath()
         {
             var tempDirectory = GetAppDataPath() + TEMP_LOC;
-            System.IO.Directory.CreateDirectory(tempDirectory);
+            Directory.CreateDirectory(tempDirectory);
             return tempDirectory + MANIFEST_NAME;
         }
 
         private void CompareLocalAndRemoteManifests()
         {
-            var localManifest = this.localManifest;
-            var remoteManifest = this.remoteManifest;
-
-            if (localManifest == null)
+            if (this.localManifest == null)
             {
                 this.isUpdateNeeded = true;
                 return;
             }
 
-            Version localVersion = new Version(localManifest.Version);
-            Version remoteVersion = new Version(remoteManifest.Version);
+            Version localVersion = new Version(this.localManifest.Version);
+            Version remoteVersion = new Version(this.remoteManifest.Version);
 
             SemVersion localSemVersion = SemVersion.FromVersion(localVersion);
             SemVersion remoteSemVersion = SemVersion.FromVersion(remoteVersion);
@@ -200,14 +197,14 @@ namespace HomePad_Launcher.Models
             return fullPath.StartsWith(fullFolder, StringComparison.OrdinalIgnoreCase);
         }
 
-        private string GetDestinationFilePath()
+        private string GetDestinationFolderPath()
         {
-           var destFilePath = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + @"\FensaRen Digital\HomePad\";
-            if (!Directory.Exists(destFilePath))
+           var destFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + @"\FensaRen Digital\HomePad\";
+            if (!Directory.Exists(destFolderPath))
             {
-                destFilePath = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + "\\fensaren digital\\HomePad\\";
+                destFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + "\\fensaren digital\\HomePad\\";
             }
-            return destFilePath;
+            return destFolderPath;
         }
 
         public string CurrentFile { get; set; }

@@ -23,7 +23,7 @@ namespace FreshScan_Launcher
             {
                 for (var i = 0; i < hostNames.Length; i++)
                 {
-                    PingReply reply = pingSender.Send(hostNames[i].ToString(), 10);
+                    PingReply reply = pingSender.Send(hostNames[i], 10);
                     if (reply.Status != IPStatus.Success)
                     {
                         failureCount++;
@@ -43,11 +43,9 @@ namespace FreshScan_Launcher
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 results = false;
-                var message = ex.Message;
-                
             }
 
             return results;
